@@ -23,7 +23,7 @@ public class GameTimer : MonoBehaviour
 
 	private float currentTime;
 
-	void Start()
+	void Awake()
 	{
 		// Without autoStart the timer sits idle at endTime until StartCountdown is called.
 		if (autoStart)
