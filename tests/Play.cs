@@ -10,13 +10,25 @@ using Xunit;
 /// </summary>
 public sealed class Play : IDisposable
 {
-	public readonly string prefs;
+	public readonly string prefs = Path.Combine (Path.GetTempPath (), "prefs-" + Guid.NewGuid () + ".txt");
+	private readonly NetworkReachability network;
+	private readonly int width, height;
 	public Host host;
 
-	public Play (string prefs = null, NetworkReachability network = NetworkReachability.ReachableViaLocalAreaNetwork, int width = 1024, int height = 768)
+	public Play (NetworkReachability network = NetworkReachability.ReachableViaLocalAreaNetwork, int width = 1024, int height = 768)
 	{
-		this.prefs = prefs ?? Path.Combine (Path.GetTempPath (), "prefs-" + Guid.NewGuid () + ".txt");
-		host = new Host (this.prefs, width, height, network);
+		this.network = network;
+		this.width = width;
+		this.height = height;
+		Restart ();
+	}
+
+	/// <summary>
+	/// Starts the program again on the same saved data, as after the app was killed.
+	/// </summary>
+	public void Restart ()
+	{
+		host = new Host (prefs, width, height, network);
 	}
 
 	/// <summary>
@@ -24,10 +36,56 @@ public sealed class Play : IDisposable
 	/// </summary>
 	public string Do (params string[] commands)
 	{
+		return Call (() =>
+		{
+			foreach (string command in commands)
+				Assert.True (host.Run (command), command);
+		});
+	}
+
+	/// <summary>
+	/// Runs the action and returns what it printed.
+	/// </summary>
+	public string Call (Action action)
+	{
 		int start = host.log.Length;
-		foreach (string command in commands)
-			Assert.True (host.Run (command), command);
+		action ();
 		return host.log.ToString (start, host.log.Length - start);
+	}
+
+	public static T One<T> () where T : UnityEngine.Object
+	{
+		T[] all = UnityEngine.Object.FindObjectsOfType<T> ();
+		return all.Length > 0 ? all [0] : null;
+	}
+
+	public T Get<T> (string name) where T : Component
+	{
+		GameObject g = host.Find (name);
+		return g == null ? null : g.GetComponent<T> ();
+	}
+
+	/// <summary>
+	/// Answers the open parents' question, rightly or not.
+	/// </summary>
+	public string Answer (bool right)
+	{
+		string[] sum = Get<UnityEngine.UI.Text> ("Question").text.Split (' ');
+		int answer = int.Parse (sum [0]) + int.Parse (sum [2]);
+		for (int i = 0; i < 3; i++)
+		{
+			if ((Get<UnityEngine.UI.Text> ("AnswerText" + i).text == answer.ToString ()) == right)
+				return Do ("click Answer" + i, "wait 0.5");
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// From a fresh boot: Home, the category's screen, then the app's scene.
+	/// </summary>
+	public string Open (string category, string app)
+	{
+		return Do ("wait 2", "click " + category, "wait 1", "click " + app, "wait 2");
 	}
 
 	public void Dispose ()
