@@ -425,7 +425,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// A board whose four pieces stand in their places, a 2 by 2 square right of the middle.
+	/// A board whose four pieces stand in their places, a 2 by 2 square right of the middle, each
+	/// over its shadow.
 	/// </summary>
 	private static GameObject Board (string name, Transform prefabs)
 	{
@@ -435,6 +436,7 @@ public static partial class Scenes
 		b.pieces = new Transform[4];
 		for (int i = 0; i < b.pieces.Length; i++)
 		{
+			Spr ("Slot" + i, board.transform, 2f + i % 2 * 2f, 1f - i / 2 * 2f, name.ToLowerInvariant () + " shadow " + i);
 			SpriteRenderer piece = Spr ("Piece" + i, board.transform, 2f + i % 2 * 2f, 1f - i / 2 * 2f, name.ToLowerInvariant () + " " + i);
 			piece.gameObject.Box (2f, 2f);
 			b.pieces [i] = piece.transform;
@@ -476,6 +478,7 @@ public static partial class Scenes
 		Trace dotTrace = TraceObj ("DotTrace", root.transform);
 		dotTrace.isDot = true;
 		dotTrace.dot = Spr ("Dot", dotTrace.transform, dot.x, dot.y, "dot").transform;
+		dotTrace.pointer.position = dotTrace.endEffect.transform.position = dot;
 		dotTrace.dotRenderer = Spr ("DotDone", dotTrace.transform, dot.x, dot.y, "dot done");
 		Trace line = TraceObj ("LineTrace", root.transform);
 		SplineComputer spline = line.gameObject.Add<SplineComputer> ();
