@@ -50,6 +50,16 @@ public static partial class Scenes
 		return motion;
 	}
 
+	/// <summary>
+	/// The object that runs a scene's game, with its AudioSource.
+	/// </summary>
+	private static T Main<T> (string name, Transform parent = null) where T : Component
+	{
+		GameObject g = Go (name, parent);
+		g.Audio ();
+		return g.Add<T> ();
+	}
+
 	private static GameObject Hand (Transform prefabs)
 	{
 		SpriteRenderer hand = Spr ("TutorialHand", prefabs, 5f, -4f, "hand");
@@ -69,12 +79,9 @@ public static partial class Scenes
 
 	private static void Bubbles ()
 	{
-		Camera camera;
-		Transform hud = AppScene (0, out camera);
+		Transform hud = AppScene (0);
 		Transform prefabs = Prefabs ();
-		GameObject g = Go ("BubbleGame");
-		g.Audio ();
-		BubbleGame game = g.Add<BubbleGame> ();
+		BubbleGame game = Main<BubbleGame> ("BubbleGame");
 		string[] items = { "apple", "ball", "cat", "duck", "egg", "fish", "goat", "hat" };
 		game.sprites = Sprites (items);
 		game.itemSounds = Clips (Array.ConvertAll (items, item => "say " + item));
@@ -119,12 +126,9 @@ public static partial class Scenes
 
 	private static void Letters ()
 	{
-		Camera camera;
-		Transform hud = AppScene (1, out camera);
+		Transform hud = AppScene (1);
 		Transform prefabs = Prefabs ();
-		GameObject g = Go ("LetterGame");
-		g.Audio ();
-		LetterGame game = g.Add<LetterGame> ();
+		LetterGame game = Main<LetterGame> ("LetterGame");
 		string[] items = { "A", "B", "C", "D", "E", "F" };
 		game.sprites = Sprites (items);
 		game.itemSounds = Clips (Array.ConvertAll (items, item => "say " + item));
@@ -157,10 +161,9 @@ public static partial class Scenes
 	/// </summary>
 	private static void Numbers ()
 	{
-		Camera camera;
-		Transform hud = AppScene (2, out camera);
-		camera.gameObject.Audio ();
-		NumberGame game = camera.gameObject.Add<NumberGame> ();
+		Transform hud = AppScene (2);
+		Camera.main.gameObject.Audio ();
+		NumberGame game = Camera.main.gameObject.Add<NumberGame> ();
 		game.moveCurve = Curve (0, 0, 1, 1);
 		game.effect = Particles ("Sparkles");
 		game.sounds = Clips ("one", "two", "three", "four", "five");
@@ -181,8 +184,7 @@ public static partial class Scenes
 
 	private static void FlashCards ()
 	{
-		Camera camera;
-		Transform hud = AppScene (3, out camera);
+		Transform hud = AppScene (3);
 		Transform prefabs = Prefabs ();
 		FlashGame game = Go ("FlashGame").Add<FlashGame> ();
 		game.backgroundRenderer = Spr ("Background", null, 0f, 0f, "plain");
@@ -241,12 +243,9 @@ public static partial class Scenes
 
 	private static void Memory ()
 	{
-		Camera camera;
-		AppScene (4, out camera);
+		AppScene (4);
 		Transform board = Overlay ("Board", 0).transform;
-		GameObject g = Go ("MemoryGame", board);
-		g.Audio ();
-		MemoryGame game = g.Add<MemoryGame> ();
+		MemoryGame game = Main<MemoryGame> ("MemoryGame", board);
 		game.end = Clips ("well done", "great memory");
 		game.endEffect = Img ("EndEffect", board, W / 2, H - 100, 400, 100, "fireworks").gameObject;
 		game.endEffect.SetActive (false);
@@ -297,13 +296,10 @@ public static partial class Scenes
 
 	private static void Picnic ()
 	{
-		Camera camera;
-		Transform hud = AppScene (5, out camera);
-		camera.transform.position = new Vector3 (0f, 10f, -10f);
+		Transform hud = AppScene (5);
+		Camera.main.transform.position = new Vector3 (0f, 10f, -10f);
 		Transform prefabs = Prefabs ();
-		GameObject g = Go ("PicnicGame");
-		g.Audio ();
-		PicnicGame game = g.Add<PicnicGame> ();
+		PicnicGame game = Main<PicnicGame> ("PicnicGame");
 		game.startPos = Go ("StartView", null, 0f, 10f, -10f).transform;
 		game.gamePos = Go ("GameView", null, 0f, 0f, -10f).transform;
 		game.foodPos = Go ("FoodView", null, 30f, 0f, -10f).transform;
@@ -414,8 +410,7 @@ public static partial class Scenes
 
 	private static void Puzzles ()
 	{
-		Camera camera;
-		Transform hud = AppScene (6, out camera);
+		Transform hud = AppScene (6);
 		Transform prefabs = Prefabs ();
 		PuzzleGame game = Go ("PuzzleGame").Add<PuzzleGame> ();
 		game.againButton = Btn ("Again", hud, W / 2, 60, game, "Spawn").gameObject;
@@ -448,12 +443,9 @@ public static partial class Scenes
 
 	private static void Tracing ()
 	{
-		Camera camera;
-		Transform hud = AppScene (7, out camera);
+		Transform hud = AppScene (7);
 		Transform prefabs = Prefabs ();
-		GameObject g = Go ("TraceGame");
-		g.Audio ();
-		TraceGame game = g.Add<TraceGame> ();
+		TraceGame game = Main<TraceGame> ("TraceGame");
 		game.endEffect = Img ("EndEffect", hud, W / 2, H - 120, 300, 80, "fireworks").gameObject;
 		game.againButton = Btn ("Again", hud, W / 2, 60, game, "Again").gameObject;
 		Btn ("Prev", hud, 60, H / 2, game, "Previous");
@@ -471,16 +463,14 @@ public static partial class Scenes
 	/// </summary>
 	private static GameObject Tracer (string name, Transform prefabs, GameObject star, Vector3 dot, params Vector3[] points)
 	{
-		GameObject root = Go (name, prefabs);
-		root.Audio ();
-		Tracer tracer = root.Add<Tracer> ();
+		Tracer tracer = Main<Tracer> (name, prefabs);
 		tracer.successSounds = Clips ("good", "super");
-		Trace dotTrace = TraceObj ("DotTrace", root.transform);
+		Trace dotTrace = TraceObj ("DotTrace", tracer.transform);
 		dotTrace.isDot = true;
 		dotTrace.dot = Spr ("Dot", dotTrace.transform, dot.x, dot.y, "dot").transform;
 		dotTrace.pointer.position = dotTrace.endEffect.transform.position = dot;
 		dotTrace.dotRenderer = Spr ("DotDone", dotTrace.transform, dot.x, dot.y, "dot done");
-		Trace line = TraceObj ("LineTrace", root.transform);
+		Trace line = TraceObj ("LineTrace", tracer.transform);
 		SplineComputer spline = line.gameObject.Add<SplineComputer> ();
 		spline.points = points;
 		line.gameObject.Add<PathGenerator> ().computer = spline;
@@ -488,7 +478,7 @@ public static partial class Scenes
 		line.starPrefab = star;
 		line.tutorialMoveCurve = Curve (0, 0, 1, 1);
 		tracer.traces = new [] { dotTrace, line };
-		return root;
+		return tracer.gameObject;
 	}
 
 	private static Trace TraceObj (string name, Transform parent)
@@ -506,8 +496,7 @@ public static partial class Scenes
 
 	private static void Videos ()
 	{
-		Camera camera;
-		Transform hud = AppScene (8, out camera);
+		Transform hud = AppScene (8);
 		VideoPlayer player = Go ("VideoPlayer").Add<VideoPlayer> ();
 		player.ids = new [] { "abc123", "def456" };
 		for (int i = 0; i < player.ids.Length; i++)

@@ -173,9 +173,9 @@ public static partial class Scenes
 	/// What every app scene has: a camera, the HUD canvas with the Home button (Escape too), and
 	/// AppStatistics for the app.
 	/// </summary>
-	private static Transform AppScene (int app, out Camera camera)
+	private static Transform AppScene (int app)
 	{
-		camera = Cam ();
+		Cam ();
 		Transform hud = Overlay ("HUD", 5).transform;
 		Button home = Btn ("Home", hud, 50, H - 50);
 		home.onClick.AddCall (home.gameObject.Add<HomeButton> (), "Click");

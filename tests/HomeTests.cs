@@ -103,7 +103,8 @@ public class HomeTests
 			Assert.False (Active (play, "MainScreen"));
 			Assert.Equal ("GamesScreen background", play.Get<Image> ("BackgroundFront").sprite.name);
 			Assert.Equal ("MainScreen background", play.Get<Image> ("BackgroundBack").sprite.name);
-			Assert.Equal (Vector3.one, play.host.Find ("Bubbles").transform.parent.localScale);
+			Assert.Same (MenuController.instance.GetAnimationByName ("Show"), play.host.Find ("Bubbles").GetComponent<UIAnimator> ().animation);
+			Assert.Equal (Vector3.one, play.host.Find ("Bubbles").transform.localScale);
 
 			Game.instance.apps [4].locked = true;
 			MenuController.instance.RefreshScreen ();
