@@ -570,6 +570,9 @@ namespace UnityEngine
 					return;
 				foreach (Behaviour b in pending)
 				{
+					// What went inactive earlier in the pass starts when it is active again.
+					if (b.destroyed || !b.isActiveAndEnabled)
+						continue;
 					b.started = true;
 					Call (b, "Start");
 				}
