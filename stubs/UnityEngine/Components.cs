@@ -299,17 +299,13 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-
 		public void Play ()
 		{
-			isPlaying = true;
 			Engine.Log ("particles " + name);
 		}
 
 		public void Stop ()
 		{
-			isPlaying = false;
 		}
 	}
 
@@ -319,7 +315,6 @@ namespace UnityEngine
 	/// </summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }

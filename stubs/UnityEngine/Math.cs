@@ -59,11 +59,6 @@ namespace UnityEngine
 		public static Vector2 operator / (Vector2 a, float d) { return new Vector2 (a.x / d, a.y / d); }
 		public static implicit operator Vector3 (Vector2 v) { return new Vector3 (v.x, v.y, 0f); }
 		public static implicit operator Vector2 (Vector3 v) { return new Vector2 (v.x, v.y); }
-
-		public override string ToString ()
-		{
-			return "(" + Math.Round (x, 2) + ", " + Math.Round (y, 2) + ")";
-		}
 	}
 
 	public struct Vector3
@@ -171,11 +166,6 @@ namespace UnityEngine
 		{
 			t = Mathf.Clamp01 (t);
 			return new Color (x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-		}
-
-		public override string ToString ()
-		{
-			return "RGBA(" + Math.Round (r, 2) + ", " + Math.Round (g, 2) + ", " + Math.Round (b, 2) + ", " + Math.Round (a, 2) + ")";
 		}
 	}
 

@@ -56,11 +56,6 @@ namespace UnityEngine
 			return base.GetHashCode ();
 		}
 
-		public override string ToString ()
-		{
-			return name;
-		}
-
 		public static Object Instantiate (Object original)
 		{
 			return Engine.Clone (original, null);
