@@ -115,7 +115,7 @@ public class BubbleGame : TouchGame {
 		float widthGrdnt = UnityEngine.Random.Range (0f, 1f);
 		float lengthGrdnt = UnityEngine.Random.Range (0f, 1f);
 		
-		// The second Lerp adds its start point again, so that is taken off.
+		// Both Lerps include the area's corner, so one corner is taken off.
 		return Vector3.Lerp (current, pivot_0, widthGrdnt) + Vector3.Lerp (pivot_1, current, lengthGrdnt) - (Vector3)current;
 	}
 	
