@@ -15,12 +15,6 @@ public class PicnicTests
 		return log;
 	}
 
-	private static string Tap (Play play, Component c)
-	{
-		Vector2 p = play.host.ScreenPoint (c.gameObject);
-		return play.Do ("tap " + p.x + " " + p.y);
-	}
-
 	[Fact]
 	public void PicnicAsksFeedsTheBasketAndFeedsTheCharacter ()
 	{
@@ -79,10 +73,10 @@ public class PicnicTests
 				Assert.Equal (30f, Camera.main.transform.position.x);
 				Food[] offered = UnityEngine.Object.FindObjectsOfType<Food> ().Where (f => !f.draggable && f.transform.position.y < -2.9f).ToArray ();
 				Assert.Equal (3, offered.Length);
-				Tap (play, offered [0]);
+				play.Tap (offered [0]);
 				Until (play, () => description.text == "Pick 1 more food!");
 				Assert.True (offered [0].transform.position.y > 2.9f);
-				Tap (play, offered [1]);
+				play.Tap (offered [1]);
 				Until (play, () => description.text == "");
 				Assert.True (offered [1].transform.position.y > 2.9f);
 			}

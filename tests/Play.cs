@@ -66,6 +66,15 @@ public sealed class Play : IDisposable
 	}
 
 	/// <summary>
+	/// A tap at the object's point on screen.
+	/// </summary>
+	public string Tap (Component c)
+	{
+		Vector2 p = host.ScreenPoint (c.gameObject);
+		return Do ("tap " + p.x + " " + p.y);
+	}
+
+	/// <summary>
 	/// Answers the open parents' question, rightly or not.
 	/// </summary>
 	public string Answer (bool right)

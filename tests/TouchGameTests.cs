@@ -11,12 +11,6 @@ public class TouchGameTests
 		return Object.FindObjectsOfType<T> ().First (t => (t.spriteRenderer.sprite.name == item) == right);
 	}
 
-	private static string Tap (Play play, Component c)
-	{
-		Vector2 p = play.host.ScreenPoint (c.gameObject);
-		return play.Do ("tap " + p.x + " " + p.y);
-	}
-
 	private static string Said (string log)
 	{
 		return log.Split ('\n').Last (l => l.StartsWith ("sound say ")).Substring (10);
@@ -46,16 +40,16 @@ public class TouchGameTests
 
 			// The tutorial hand goes to the right bubble, and taps wait for it.
 			TutorialClicker hand = Play.One<TutorialClicker> ();
-			Assert.DoesNotContain ("particles", Tap (play, Item<Bubble> (item)));
+			Assert.DoesNotContain ("particles", play.Tap (Item<Bubble> (item)));
 			while (!hand.isDone)
 				play.Do ("wait 0.1");
 			Assert.True (Vector3.Distance (hand.transform.position, Item<Bubble> (item).transform.position) < 0.2f, hand.transform.position + " " + Item<Bubble> (item).transform.position);
 
 			Bubble wrong = Item<Bubble> (item, false);
-			Assert.Contains ("anim Sulk No", Tap (play, wrong));
+			Assert.Contains ("anim Sulk No", play.Tap (wrong));
 			Assert.Equal (Color.red, wrong.spriteRenderer.color);
 			Bubble right = Item<Bubble> (item);
-			log = Tap (play, right);
+			log = play.Tap (right);
 			Assert.Contains ("particles Confetti", log);
 			Assert.Contains ("sound cheer", log);
 			Assert.Contains ("anim Cheer Yay", log);
@@ -103,11 +97,11 @@ public class TouchGameTests
 			Assert.True (play.host.Find ("Skip") != null);
 
 			TouchElement wrong = Item<TouchElement> (item, false);
-			string log = Tap (play, wrong);
+			string log = play.Tap (wrong);
 			Assert.Equal ("Wrong", wrong.anim.currentState);
 			Assert.Contains ("anim Sulk No", log);
 			Assert.Null (Play.One<TutorialClicker> ());
-			log = Tap (play, Item<TouchElement> (item));
+			log = play.Tap (Item<TouchElement> (item));
 			Assert.Equal ("Correct", Item<TouchElement> (item).anim.currentState);
 			Assert.Contains ("particles Stars", log);
 			Assert.Contains ("anim Cheer Yay", log);
