@@ -517,15 +517,15 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Report (e.InnerException, m);
+				Report (e.InnerException, m.DeclaringType.Name + "." + m.Name);
 				return null;
 			}
 		}
 
-		private static void Report (Exception e, MethodInfo m)
+		private static void Report (Exception e, string place)
 		{
 			errors++;
-			Log ("exception " + e.GetType ().Name + ": " + e.Message + " in " + m.DeclaringType.Name + "." + m.Name);
+			Log ("exception " + e.GetType ().Name + ": " + e.Message + " in " + place);
 		}
 
 		/// <summary>
@@ -605,7 +605,7 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				Report (e, c.routine.GetType ().GetMethod ("MoveNext"));
+				Report (e, c.owner.GetType ().Name + " coroutine " + c.routine.GetType ().Name);
 				more = false;
 			}
 			if (!more)
