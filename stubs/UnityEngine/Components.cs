@@ -9,7 +9,6 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None,
 		Escape
 	}
 
@@ -198,7 +197,7 @@ namespace UnityEngine
 
 		public Bounds bounds
 		{
-			get { return new Bounds (transform.position, Vector3.Scale (sprite == null ? Vector2.zero : sprite.size, transform.lossyScale)); }
+			get { return new Bounds { size = Vector3.Scale (sprite == null ? Vector2.zero : sprite.size, transform.lossyScale) }; }
 		}
 	}
 
@@ -256,7 +255,6 @@ namespace UnityEngine
 		public float stateLength = 1f;
 		private string state;
 		private float stateTime;
-		private readonly Dictionary<string, int> integers = new Dictionary<string, int> ();
 
 		public string currentState { get { return state ?? defaultState; } }
 
@@ -272,14 +270,11 @@ namespace UnityEngine
 			Engine.Log ("anim " + name + " " + stateName);
 		}
 
+		/// <summary>
+		/// Parameters only steer the states' looks, which are not drawn.
+		/// </summary>
 		public void SetInteger (string parameter, int value)
 		{
-			integers [parameter] = value;
-		}
-
-		public int GetInteger (string parameter)
-		{
-			return integers.TryGetValue (parameter, out int v) ? v : 0;
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layer)

@@ -197,7 +197,7 @@ namespace UnityEngine
 			Selectable target = null;
 			for (Transform t = top == null ? null : top.transform; t != null && target == null; t = t.parent)
 				target = t.GetComponent<Selectable> ();
-			if (target != null && !(target.isActiveAndEnabled && target.interactable))
+			if (target != null && !target.isActiveAndEnabled)
 				target = null;
 			if (Input.mouseDown)
 				pressed = target;

@@ -191,13 +191,7 @@ namespace UnityEngine
 
 	public struct Bounds
 	{
-		public Vector3 center, size;
-
-		public Bounds (Vector3 center, Vector3 size)
-		{
-			this.center = center;
-			this.size = size;
-		}
+		public Vector3 size;
 
 		public Vector3 extents { get { return size / 2f; } }
 	}
@@ -259,24 +253,17 @@ namespace UnityEngine
 
 	public struct Keyframe
 	{
-		public float time, value, inTangent, outTangent;
+		public float time, value;
 
 		public Keyframe (float time, float value)
 		{
 			this.time = time;
 			this.value = value;
-			inTangent = outTangent = 0f;
-		}
-
-		public Keyframe (float time, float value, float inTangent, float outTangent) : this (time, value)
-		{
-			this.inTangent = inTangent;
-			this.outTangent = outTangent;
 		}
 	}
 
 	/// <summary>
-	/// Hermite curve through its keys, flat before the first and after the last.
+	/// Hermite curve with flat tangents through its keys, flat before the first and after the last.
 	/// </summary>
 	public class AnimationCurve
 	{
@@ -299,8 +286,7 @@ namespace UnityEngine
 				if (time > b.time)
 					continue;
 				float span = b.time - a.time, t = (time - a.time) / span, t2 = t * t, t3 = t2 * t;
-				return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * span * a.outTangent
-					+ (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * span * b.inTangent;
+				return (2 * t3 - 3 * t2 + 1) * a.value + (-2 * t3 + 3 * t2) * b.value;
 			}
 			return keys [keys.Length - 1].value;
 		}

@@ -41,11 +41,6 @@ namespace UnityEngine
 			return !(a == b);
 		}
 
-		public static implicit operator bool (Object o)
-		{
-			return o != null;
-		}
-
 		public override bool Equals (object o)
 		{
 			return base.Equals (o);
@@ -54,11 +49,6 @@ namespace UnityEngine
 		public override int GetHashCode ()
 		{
 			return base.GetHashCode ();
-		}
-
-		public static Object Instantiate (Object original)
-		{
-			return Engine.Clone (original, null);
 		}
 
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)

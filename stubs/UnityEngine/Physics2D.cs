@@ -8,9 +8,7 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
-		public Vector2 offset;
-
-		internal Vector2 worldCenter { get { return (Vector2)transform.position + Vector2.Scale (offset, transform.lossyScale); } }
+		internal Vector2 worldCenter { get { return transform.position; } }
 
 		internal Rigidbody2D body
 		{

@@ -17,8 +17,6 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction ();
 
-	public delegate void UnityAction<T0> (T0 arg0);
-
 	/// <summary>
 	/// Listeners are kept as target and method, with fixed arguments where the scene set them, so
 	/// that a clone's listeners can point at the clone.
@@ -90,11 +88,6 @@ namespace UnityEngine.Events
 
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener (UnityAction<T0> call)
-		{
-			Add (call);
-		}
-
 		public void Invoke (T0 value)
 		{
 			InvokeCalls (value, true);
@@ -106,7 +99,6 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode
 	{
-		Single,
 		Additive
 	}
 
@@ -159,8 +151,6 @@ namespace UnityEngine.UI
 
 	public class Selectable : Behaviour
 	{
-		public bool interactable = true;
-
 		internal virtual void Press ()
 		{
 		}
