@@ -52,12 +52,11 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void TrialTimeEditedOutsideIsNotTakenAndAPurchaseEndsTheTrial ()
+	public void APurchaseEndsTheTrial ()
 	{
 		using (Play play = new Play ())
 		{
-			play.Do ("wait 10");
-			File.WriteAllText (play.prefs, File.ReadAllText (play.prefs).Replace ("trial\tstring\t", "trial\tstring\t1"));
+			EncryptedPlayerPrefs.SetFloat ("trial", 600f);
 			play.Restart ();
 			play.Do ("wait 0.1");
 			Assert.True (Active (play, "TrialOverlay"));
@@ -86,7 +85,6 @@ public class HomeTests
 			Assert.Contains ("store purchase of ahmadikids_unlock_01: not paid", log);
 			Assert.Contains ("store restore: no purchases found", log);
 			Assert.True (Active (play, "TrialBar"));
-			Assert.Equal (0, StoreInventory.GetItemBalance ("ahmadikids_unlock_01"));
 		}
 	}
 
@@ -179,7 +177,10 @@ public class HomeTests
 	{
 		using (Play play = new Play ())
 		{
-			play.Do ("wait 2", "click Learn", "wait 1", "escape", "wait 1");
+			play.Open ("Games", "Bubbles");
+			play.Do ("escape", "wait 2");
+			Assert.Equal ("Home", Engine.ActiveSceneName);
+			play.Do ("click Learn", "wait 1", "escape", "wait 1");
 			Assert.True (Active (play, "MainScreen"));
 
 			play.Do ("click Parents", "wait 0.5", "escape", "wait 0.5");

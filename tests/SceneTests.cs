@@ -47,7 +47,8 @@ public class SceneTests
 			play.Do ("click Again", "wait 0.1");
 			Assert.False (Play.One<PuzzleBoard> ().isDone);
 			Assert.Null (play.host.Find ("Again"));
-			Assert.Equal ("Train(Clone)", play.Do ("click Next", "wait 0.1") != null ? Play.One<PuzzleBoard> ().name : null);
+			play.Do ("click Next", "wait 0.1");
+			Assert.Equal ("Train(Clone)", Play.One<PuzzleBoard> ().name);
 			play.Do ("click Next", "wait 0.1");
 			Assert.Equal ("Farm(Clone)", Play.One<PuzzleBoard> ().name);
 			play.Do ("click Prev", "wait 0.1");

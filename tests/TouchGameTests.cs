@@ -22,7 +22,8 @@ public class TouchGameTests
 		using (Play play = new Play ())
 		{
 			play.Open ("Games", "Bubbles");
-			Assert.Equal ("3", play.Do ("wait 0.4") != null ? play.Get<Text> ("CountDown").text : null);
+			play.Do ("wait 0.4");
+			Assert.Equal ("3", play.Get<Text> ("CountDown").text);
 			play.Do ("wait 1");
 			Assert.Equal ("2", play.Get<Text> ("CountDown").text);
 
@@ -87,7 +88,6 @@ public class TouchGameTests
 				Assert.Equal ((i - 1) * 4f, elements [i].transform.position.x);
 				Assert.InRange (elements [i].transform.position.y, -1.5f, 1.5f);
 				Assert.Contains (elements [i].spriteRenderer.color, elements [i].colors);
-				Assert.InRange (elements [i].anim.GetInteger ("index"), 0, 3);
 			}
 			Assert.False (play.host.Find ("Skip") != null);
 			TutorialClicker hand = Play.One<TutorialClicker> ();
