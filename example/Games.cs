@@ -366,7 +366,7 @@ public static partial class Scenes
 		for (int i = 0; i < basket.splines.Length; i++)
 		{
 			basket.splines [i] = Go ("FoodPath" + i, null, 0f, 0f).Add<SplineComputer> ();
-			basket.splines [i].points = new [] { new Vector3 (28f + 2f * i, -3f), new Vector3 (27f + 3f * i, 1.5f), new Vector3 (25f + 5f * i, 3f) };
+			basket.splines [i].points = new [] { new Vector3 (28f + 2f * i, -3f), new Vector3 (27f + 3f * i, 1.5f), new Vector3 (22f + 3f * i, 7f) };
 		}
 	}
 

@@ -45,13 +45,17 @@ public class LetterGame : TouchGame
 	}
 
 	/// <summary>
-	/// Ignored once the round has ended. Otherwise it starts the timer, removes every Touchable in
-	/// the scene, and ends the round.
+	/// Ignored once the round has ended. Otherwise it removes the tutorial hand, starts the timer,
+	/// removes every Touchable in the scene, and ends the round.
 	/// </summary>
 	public void Skip ()
 	{
 		if (roundEnd) {
 			return;
+		}
+
+		if (tutorial != null) {
+			Destroy (tutorial.gameObject);
 		}
 
 		timer.gameObject.SetActive (true);

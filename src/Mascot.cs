@@ -176,7 +176,7 @@ public class Mascot : MonoBehaviour
         bubbleText.text = text;
         bubbleText.gameObject.SetActive(true);
         StopCoroutine("ShowSpeechBubble");
-        StartCoroutine(ShowSpeechBubble(duration));
+        StartCoroutine("ShowSpeechBubble", duration);
     }
 
     /// <summary>
@@ -192,7 +192,7 @@ public class Mascot : MonoBehaviour
         bubbleSprite.color = color;
         bubbleSprite.gameObject.SetActive(true);
         StopCoroutine("ShowSpeechBubble");
-        StartCoroutine(ShowSpeechBubble(duration));
+        StartCoroutine("ShowSpeechBubble", duration);
     }
 
     /// <summary>
@@ -208,7 +208,7 @@ public class Mascot : MonoBehaviour
         bubbleSprite.sprite = image;
         bubbleSprite.gameObject.SetActive(true);
         StopCoroutine("ShowSpeechBubble");
-        StartCoroutine(ShowSpeechBubble(duration));
+        StartCoroutine("ShowSpeechBubble", duration);
     }
 
     /// <summary>
@@ -227,7 +227,7 @@ public class Mascot : MonoBehaviour
         audio.clip = sound;
         audio.Play();
         StopCoroutine("ShowSpeechBubble");
-        StartCoroutine(ShowSpeechBubble(duration));
+        StartCoroutine("ShowSpeechBubble", duration);
     }
 
     /// <summary>

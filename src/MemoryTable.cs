@@ -70,10 +70,14 @@ public class MemoryTable : MonoBehaviour {
 	{
 		isDone = false;
 
+		// A new board drops the old picks and their pending check.
+		StopAllCoroutines();
+		cardA = cardB = -1;
+
 		// The board scales with screen height, at 1 for a 550 px tall screen.
 		transform.localScale = Vector3.one * (Screen.height / 550f);
 
-		Image[] allImgs = GetComponentsInChildren<Image>();
+		Image[] allImgs = GetComponentsInChildren<Image>(true);
 		tiles = new MemoryCard[allImgs.Length];
 
 		for (int i = 0; i < allImgs.Length; i++)
@@ -126,6 +130,8 @@ public class MemoryTable : MonoBehaviour {
 	{
 		if (hold) return;
 		if (isDone) return;
+		// Matched cards take no more clicks.
+		if (correct[index]) return;
 
 		// A third click is ignored until the current pair is resolved.
 		if (cardA >= 0 && cardB >= 0) return;

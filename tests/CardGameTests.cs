@@ -110,6 +110,7 @@ public class CardGameTests
 			Assert.Contains ("sound match", Flip (play, 0, pair));
 			Assert.Equal (cards [0].front, play.Get<Image> ("Card0").sprite);
 			Assert.Equal ("correct", cards [pair].GetComponent<Animator> ().currentState);
+			Assert.DoesNotContain ("no match", Flip (play, 0, other));
 			int last = cards.First (c => c.index != 0 && c.index != pair && c.index != other).index;
 			log = Flip (play, other, last);
 			Assert.Contains ("sound well done", log.Replace ("great memory", "well done"));
@@ -117,13 +118,15 @@ public class CardGameTests
 			Assert.Equal ("newgame_enlarge", play.Get<Animator> ("NewGame").currentState);
 			Assert.Equal ("Turns 3", play.Get<Text> ("Turns").text);
 
-			play.Do ("click 6x6", "wait 4.5");
+			// A new board, even one asked for while the last still appears, drops the old picks.
+			play.Do ("click 6x6", "wait 1", "click 6x6", "wait 4.5");
 			Assert.Equal (36, Cards ().Length);
 			Assert.Equal ("Turns 0", play.Get<Text> ("Turns").text);
 			Flip (play, 0, 1);
-			play.Do ("click 6x6", "wait 4.5");
+			play.Do ("click Card2", "click 6x6", "wait 4.5");
 			Assert.Equal ("Turns 0", play.Get<Text> ("Turns").text);
 			Assert.All (Cards (), c => Assert.Equal ("card back", c.GetComponent<Image> ().sprite.name));
+			Assert.DoesNotContain ("match", play.Do ("click Card1", "wait 1.3"));
 		}
 	}
 }

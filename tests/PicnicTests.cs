@@ -75,7 +75,7 @@ public class PicnicTests
 				Assert.Equal (3, offered.Length);
 				play.Tap (offered [0]);
 				Until (play, () => description.text == "Pick 1 more food!");
-				Assert.True (offered [0].transform.position.y > 2.9f);
+				Assert.True (play.host.ScreenPoint (offered [0].gameObject).y > Screen.height);
 				play.Tap (offered [1]);
 				Until (play, () => description.text == "");
 				Assert.True (offered [1].transform.position.y > 2.9f);

@@ -113,6 +113,7 @@ public class TouchGameTests
 				play.Do ("wait 0.1");
 			play.Do ("wait 0.1", "click Skip", "wait 0.1");
 			Assert.Empty (Object.FindObjectsOfType<TouchElement> ());
+			Assert.Null (Play.One<TutorialClicker> ());
 			Assert.Equal ("2", play.Get<Text> ("NextRoundText").text);
 			Assert.Contains ("sound say", play.Do ("wait 3.5"));
 			Assert.Equal (3, Object.FindObjectsOfType<TouchElement> ().Length);
@@ -146,7 +147,10 @@ public class TouchGameTests
 			Assert.True (mascot.speechBubble.gameObject.activeSelf);
 			Assert.Equal ("Hello", mascot.bubbleText.text);
 			Assert.False (mascot.bubbleSprite.gameObject.activeSelf);
-			play.Do ("wait 1.6");
+			mascot.Say ("Hi", 1f);
+			play.Do ("wait 1.5");
+			Assert.True (mascot.speechBubble.gameObject.activeSelf);
+			play.Do ("wait 0.5");
 			Assert.False (mascot.speechBubble.gameObject.activeSelf);
 			mascot.Say (new Sprite ("heart"), Color.red, 1f);
 			Assert.True (mascot.bubbleSprite.gameObject.activeSelf);

@@ -184,20 +184,26 @@ namespace UnityEngine
 			return default (T);
 		}
 
-		/// <summary>
-		/// Components of active objects, this one and its children depth first.
-		/// </summary>
 		public T[] GetComponentsInChildren<T> ()
 		{
+			return GetComponentsInChildren<T> (false);
+		}
+
+		/// <summary>
+		/// Components of this object and its children depth first, of active objects only unless
+		/// includeInactive.
+		/// </summary>
+		public T[] GetComponentsInChildren<T> (bool includeInactive)
+		{
 			List<T> found = new List<T> ();
-			if (owner.activeInHierarchy)
-				Collect (transform, found);
+			if (includeInactive || owner.activeInHierarchy)
+				Collect (transform, found, includeInactive);
 			return found.ToArray ();
 		}
 
-		private static void Collect<T> (Transform t, List<T> found)
+		private static void Collect<T> (Transform t, List<T> found, bool includeInactive)
 		{
-			if (!t.gameObject.activeSelf)
+			if (!includeInactive && !t.gameObject.activeSelf)
 				return;
 			foreach (Component c in t.gameObject.components)
 			{
@@ -205,7 +211,7 @@ namespace UnityEngine
 					found.Add (item);
 			}
 			foreach (Transform child in t.children.ToArray ())
-				Collect (child, found);
+				Collect (child, found, includeInactive);
 		}
 	}
 
