@@ -115,7 +115,7 @@ public class Bubble : Touchable {
 		}
 		normal.Normalize ();
 	
-		Vector2 newDirection = Vector2.Reflect (rb.velocity, normal).normalized;
+		Vector2 newDirection = Vector2.Reflect (lastVelocity, normal).normalized;
 		// The new speed is 1.5 times the pre-impact speed, capped at 3, so 1.6 becomes 2.4 and 2.5
 		// becomes 3.
 		rb.velocity = lastVelocity.magnitude * newDirection * 1.5f;

@@ -59,6 +59,7 @@ public class Game : MonoBehaviour
 	private bool purchased;
 
 	private bool fadingScreen;
+	private Coroutine fade;
 
 	public GameObject trialOverlay;
 	public GameObject trialBar;
@@ -183,12 +184,12 @@ public class Game : MonoBehaviour
 	public void FadeScreen(Color fromColor, Color toColor, float time, bool fadeIn, Sprite sprite = null)
 	{
 		if(fadingScreen)
-			StopCoroutine ("FadeRoutine");
+			StopCoroutine (fade);
 
 		if(sprite == null)
 			sprite = tintSprite;
 		
-		StartCoroutine (FadeRoutine (fromColor, toColor, time, fadeIn, sprite));
+		fade = StartCoroutine (FadeRoutine (fromColor, toColor, time, fadeIn, sprite));
 	}
 
 	private IEnumerator FadeRoutine(Color fromColor, Color toColor, float time, bool fadeIn, Sprite sprite)

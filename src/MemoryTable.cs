@@ -117,6 +117,7 @@ public class MemoryTable : MonoBehaviour {
 
 			Button button = tiles[i].GetComponent<Button>();
 			UnityEngine.Events.UnityAction action = new UnityEngine.Events.UnityAction(tiles[i].Click);
+			button.onClick.RemoveListener(action);
 			button.onClick.AddListener(action);
 		}
 

@@ -87,10 +87,10 @@ public class PicnicQuestion : MonoBehaviour
 					sel.transform.parent = transform;
 					selectors.Add (sel);
 
-					// Judged once two are picked. It is correct only if every entry of
-					// correctChoices is among the picks; otherwise the picks and their markers are
-					// cleared.
-					if (chosen.Count >= 2) {
+					// Judged once as many are picked as there are correct choices. It is correct
+					// only if every entry of correctChoices is among the picks; otherwise the picks
+					// and their markers are cleared.
+					if (chosen.Count >= correctChoices.Length) {
 						bool final = true;
 
 						for (int i = 0; i < correctChoices.Length; i++) {

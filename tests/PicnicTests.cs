@@ -58,6 +58,10 @@ public class PicnicTests
 						Assert.Contains ("sound buzz", play.Do ("click Choice2", "wait 0.6"));
 						Assert.Null (play.host.Find ("Selector(Clone)"));
 						pairMissed = true;
+
+						// With three right choices, two picks wait for the third.
+						question.correctChoices = question.GetComponentsInChildren<PicnicChoice> ();
+						Assert.DoesNotContain ("buzz", play.Do ("click Choice2", "click Choice0", "wait 0.2"));
 					}
 					log = play.Do ("click Choice0", question.isMultiChoice ? "click Choice1" : "wait 0", "wait 0.2");
 					Assert.Contains ("sound ding", log);

@@ -288,6 +288,11 @@ namespace UnityEngine
 			}
 		}
 
+		public void StopCoroutine (Coroutine routine)
+		{
+			routine.done = true;
+		}
+
 		public void StopAllCoroutines ()
 		{
 			foreach (Coroutine c in Engine.coroutines)

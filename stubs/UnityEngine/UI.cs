@@ -80,6 +80,11 @@ namespace UnityEngine.Events
 			Add (call);
 		}
 
+		public void RemoveListener (UnityAction call)
+		{
+			calls.RemoveAll (c => c.target == call.Target && c.method == call.Method);
+		}
+
 		public void Invoke ()
 		{
 			InvokeCalls (null, false);
