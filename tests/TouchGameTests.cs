@@ -58,10 +58,16 @@ public class TouchGameTests
 			Assert.Equal (Color.green, right.spriteRenderer.color);
 			Assert.Equal (1f, right.spriteRenderer.transform.localPosition.y, 2);
 
-			// In the next round the bubbles bounce off the walls until the time runs out; the mascot
-			// says no and the round panel holds the next round.
+			// In the next round the bubbles bounce off the walls, one that meets a wall at a slant
+			// going back from it, until the time runs out; the mascot says no and the round panel
+			// holds the next round.
 			play.Do ("wait 4");
-			for (int i = 0; i < 16; i++)
+			Rigidbody2D body = Play.One<Bubble> ().GetComponent<Rigidbody2D> ();
+			body.transform.position = new Vector3 (5.5f, 0f, 0f);
+			body.velocity = new Vector2 (2f, 1f);
+			play.Do ("wait 0.5");
+			Assert.True (body.velocity.x < 0f && body.velocity.y > 0f, body.velocity.x + " " + body.velocity.y);
+			for (int i = 0; i < 15; i++)
 			{
 				foreach (Bubble b in Object.FindObjectsOfType<Bubble> ())
 					Assert.True (Mathf.Abs (b.transform.position.x) < 7f && Mathf.Abs (b.transform.position.y) < 5f, b.transform.position.ToString ());

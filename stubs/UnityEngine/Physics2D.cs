@@ -155,6 +155,12 @@ namespace UnityEngine
 				Engine.SendTo (b.gameObject, "OnTriggerEnter2D", a);
 				return;
 			}
+			// The engine resolves the impact first: a body that hits a collider with no body loses
+			// the part of its velocity that goes into it.
+			if (rb == null && !ra.isKinematic)
+				ra.velocity -= System.Math.Min (0f, Vector2.Dot (ra.velocity, normal)) * normal;
+			if (ra == null && !rb.isKinematic)
+				rb.velocity -= System.Math.Min (0f, Vector2.Dot (rb.velocity, -normal)) * -normal;
 			Engine.SendTo (a.gameObject, "OnCollisionEnter2D", new Collision2D { transform = b.transform, contacts = new [] { new ContactPoint2D { normal = normal } } });
 			Engine.SendTo (b.gameObject, "OnCollisionEnter2D", new Collision2D { transform = a.transform, contacts = new [] { new ContactPoint2D { normal = -normal } } });
 		}
