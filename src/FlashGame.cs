@@ -67,7 +67,7 @@ public class FlashGame : MonoBehaviour
 			Destroy (currentScene);
 		}
 
-		currentScene = (GameObject) Instantiate (card.scene);
+		currentScene = Instantiate (card.scene);
 	}
 
 	/// <summary>

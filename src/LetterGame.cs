@@ -129,7 +129,7 @@ public class LetterGame : TouchGame
 
 		// The tutorial is spawned only while plays < 2.
 		if (plays < 2) {
-			GameObject obj = (GameObject) Instantiate (tutorialPrefab);
+			GameObject obj = Instantiate (tutorialPrefab);
 			tutorial = obj.GetComponent<TutorialClicker>();
 		}
 	}
