@@ -277,8 +277,6 @@ public class Trace : MonoBehaviour
 
 	Vector3 GetMousePos()
 	{
-		Vector3 result = Vector3.zero;
-
 		Vector3 mouseInput = Input.mousePosition;
 		if (isDot)
 		{
@@ -291,8 +289,7 @@ public class Trace : MonoBehaviour
 			mouseInput.z = path.transform.position.z;
 		}
 
-		Vector3 worldInput = Camera.main.ScreenToWorldPoint(mouseInput);
-		result = worldInput;
+		Vector3 result = Camera.main.ScreenToWorldPoint(mouseInput);
 		result.z = 0f;
 
 		return result;
