@@ -86,15 +86,15 @@ public class PicnicGame : MonoBehaviour
 		// more questions than remembered ones, a repeat is accepted so the loop cannot spin
 		// forever.
 		while (true) {
-			bool final = false;
+			bool recent = false;
 			for (int i = 0; i < lastQuestions.Count; i++) {
 				if (randomInt == lastQuestions [i]) {
-					final = true;
+					recent = true;
 					break;
 				}
 			}
 
-			if (final && questions.Length > lastQuestions.Count) {
+			if (recent && questions.Length > lastQuestions.Count) {
 				randomInt ++;
 				if (randomInt >= questions.Length) {
 					randomInt = 0;
